@@ -9,31 +9,20 @@ public class ModuleExtinguisherTests
     readonly Part engine = new Part { temperature = 1950, maxTemp = 2000, mass = 2f };
     readonly Part extinguisherPart = new Part { temperature = 300, maxTemp = 2000, mass = 0.5f };
     readonly ModuleEngines spray = new ModuleEngines();
-    readonly ModuleExtinguisher extinguisher = new ModuleExtinguisher
-    {
-        TempDecrease = 40f, ExtinguishingAgentCostPerTempPerMass = 0.25f
-    };
+    readonly ModuleExtinguisher extinguisher = new ModuleExtinguisher { TempDecrease = 40f, ExtinguishingAgentCostPerTempPerMass = 0.25f };
     readonly PartResource agent = new PartResource { info = new PartResourceDefinition { name = "SolidFuel" }, amount = 100 };
 
     // Per frame: 40 K/s x 0.5 s = 20 K cooled, costing 0.25 x 20 x 2 t = 10 agent.
     public ModuleExtinguisherTests()
     {
-        Add(engine, new ModuleEngines());
-        Add(extinguisherPart, spray, extinguisher);
+        vessel.parts.AddRange(new[] { engine, extinguisherPart });
+        engine.Modules.Add(new ModuleEngines { part = engine, vessel = vessel });
+        spray.part = extinguisher.part = extinguisherPart;
+        spray.vessel = extinguisher.vessel = vessel;
+        extinguisherPart.Modules.AddRange(new PartModule[] { spray, extinguisher });
         extinguisherPart.Resources.Add(agent);
         Time.deltaTime = 0.5f;
         Planetarium.UniversalTime = 100;
-    }
-
-    void Add(Part part, params PartModule[] modules)
-    {
-        vessel.parts.Add(part);
-        foreach (PartModule module in modules)
-        {
-            module.part = part;
-            module.vessel = vessel;
-            part.Modules.Add(module);
-        }
     }
 
     string Button => extinguisher.Events["Toggle"].guiName;

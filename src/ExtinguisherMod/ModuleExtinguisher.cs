@@ -119,7 +119,7 @@ namespace ExtinguisherMod
                             if (p.temperature > p.maxTemp - ThresholdUnderMaxTemp)
                             {
                                 ExtinguishingAgentCost = ExtinguishingAgentCostPerTempPerMass * (TempDecrease * Time.deltaTime) * p.mass;
-                                foreach (PartResource resource in base.part.Resources)
+                                foreach (PartResource resource in part.Resources)
                                 {
                                     if (resource.info.name == ExtinguishingAgentName)
                                     {
